@@ -194,7 +194,7 @@ public class GameController : MonoBehaviour
 			{
 				this.allCreatedEnemies[i].isPaused = pause;
 			}
-			this.player.isPaused = pause;
+			this.currentDragon.isPaused = pause;
 			this.isPaused = pause;
 		}
 	}
