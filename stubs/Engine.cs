@@ -308,7 +308,7 @@ namespace UnityEngine
                 return;
             o.destroyed = true;
             Component c = o as Component;
-            if (c != null)
+            if ((object)c != null)
             {
                 c.gameObject.components.Remove(c);
                 components.Remove(c);

@@ -216,7 +216,7 @@ namespace UnityEngine
 
         internal void Link(Transform p)
         {
-            if (parent != null)
+            if ((object)parent != null)
                 parent.children.Remove(this);
             parent = p;
             if (p != null)
