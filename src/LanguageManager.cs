@@ -16,6 +16,11 @@ public class LanguageManager : MonoBehaviour
         //Tell our 'OnLevelFinishedLoading' function to start listening for a scene change event as soon as this script is enabled.
         SceneManager.sceneLoaded += OnLevelFinishedLoading;
     }
+    void OnDisable()
+    {
+        // A destroyed copy stops listening, or its own language would be applied after each load.
+        SceneManager.sceneLoaded -= OnLevelFinishedLoading;
+    }
     private void OnLevelFinishedLoading(Scene scene, LoadSceneMode mode)
     {
         SetImagesLanguage();

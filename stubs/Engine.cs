@@ -302,28 +302,29 @@ namespace UnityEngine
             SceneManager.Loaded(name);
         }
 
+        // OnDisable goes to each awake behaviour that is destroyed.
         static void DestroyNow(Object o)
         {
             if (o.destroyed)
                 return;
-            o.destroyed = true;
-            Component c = o as Component;
-            if ((object)c != null)
+            GameObject go = o as GameObject;
+            if ((object)go != null)
             {
+                foreach (Transform child in go.transform.children.ToArray())
+                    DestroyNow(child.gameObject);
+                go.transform.Link(null);
+                objects.Remove(go);
+            }
+            foreach (Component c in (object)go != null ? go.components.ToArray() : new[] { (Component)o })
+            {
+                Behaviour b = c as Behaviour;
+                if ((object)b != null && b.awoken)
+                    Send(b, "OnDisable");
+                c.destroyed = true;
                 c.gameObject.components.Remove(c);
                 components.Remove(c);
-                return;
             }
-            GameObject go = (GameObject)o;
-            foreach (Transform child in go.transform.children.ToArray())
-                DestroyNow(child.gameObject);
-            go.transform.Link(null);
-            objects.Remove(go);
-            foreach (Component part in go.components)
-            {
-                part.destroyed = true;
-                components.Remove(part);
-            }
+            o.destroyed = true;
         }
 
         // Awake and OnEnable, once, for each behaviour that has just become active.
