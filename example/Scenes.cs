@@ -66,6 +66,7 @@ public static class Scenes
 
         GameObject board = new GameObject("ImageTarget");
         board.transform.localScale = Vector3.one * 1000;
+        board.AddComponent<Renderer>();
         board.AddComponent<BoxCollider>().size = new Vector3(1, 0.01f, 0.64f);
         board.AddComponent<TrackableBehaviour>().TrackableName = "board";
         TrackTeste tracking = board.AddComponent<TrackTeste>();
@@ -159,6 +160,8 @@ public static class Scenes
         game.firstPersonHideControllers = new[] { new GameObject("TapControls") };
         game.objtsToRemoveForPause = new[] { new GameObject("PauseButton") };
         Join(game);
+        game.endScreen.AddComponent<Image>();
+        game.endScreen.AddComponent<ImgLanguages>().imgName = "fim";
         new GameObject("ChanceScene").AddComponent<ChanceScene>();
     }
 

@@ -207,13 +207,13 @@ namespace UnityEngine
     {
         public static string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
 
-        // A file of that name, whatever its extension, gives the asset; none gives null.
+        // A file of that name, whatever its extension, gives an asset named after its path; none gives null.
         public static T Load<T>(string path) where T : Object, new()
         {
             string dir = Path.Combine(folder, Path.GetDirectoryName(path));
             if (!Directory.Exists(dir) || !Directory.GetFiles(dir, Path.GetFileName(path) + ".*").Any())
                 return null;
-            return new T { name = Path.GetFileName(path) };
+            return new T { name = path };
         }
 
         public static T[] FindObjectsOfTypeAll<T>() { return Engine.components.OfType<T>().ToArray(); }
