@@ -37,8 +37,7 @@ namespace UnityEngine
 
     public abstract class Collider : Behaviour
     {
-        public Vector3 center;
-        internal Vector3 worldCenter { get { return transform.position + transform.rotation * Vector3.Scale(transform.lossyScale, center); } }
+        internal Vector3 worldCenter { get { return transform.position; } }
         internal abstract Vector3 ClosestPoint(Vector3 point);
         // Distance along the ray to where it enters; a ray starting inside does not hit.
         internal abstract bool Raycast(Ray ray, out float distance);

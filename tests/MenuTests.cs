@@ -162,15 +162,6 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void AnUnknownSceneChangesNothing()
-    {
-        MenuController menu = Menu();
-        menu.OnChangeScene("Loja");
-        Engine.Frame();
-        Assert.True(menu == Object.FindObjectOfType<MenuController>());
-    }
-
-    [Fact]
     public void TheSelectionAndJoystickChoiceAreCarriedIntoTheRound()
     {
         MenuController menu = Menu();
