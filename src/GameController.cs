@@ -375,6 +375,10 @@ public class GameController : MonoBehaviour
 		// A DragonSpecs object must exist in the scene. Its nome picks the dragon and its stage
 		// picks the terrain, each from "azul", "cinza", "vermelho" or "verde".
 		this.dragonSpec = FindObjectOfType<DragonSpecs>().GetComponent<DragonSpecs>();
+		// The attack buttons show the sprites the menu picked for this dragon and mode.
+		this.attack1.sprite = this.dragonSpec.attack1;
+		this.attack2.sprite = this.dragonSpec.attack2;
+		this.attack3.sprite = this.dragonSpec.attack3;
 
 
 		switch(this.dragonSpec.nome)

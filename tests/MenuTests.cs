@@ -175,6 +175,7 @@ public class MenuTests : GameTest
         Assert.Same(menu.dragonSpecs, Object.FindObjectOfType<DragonSpecs>());
         Assert.True(game.joystickMode && game.interfaceJoystick[0].activeSelf);
         Assert.Same(game.earth, game.currentDragon);
+        Assert.Equal(new[] { menu.verde1, menu.verde2, menu.verde3 }, new[] { game.attack1.sprite, game.attack2.sprite, game.attack3.sprite });
     }
 
     [Fact]
