@@ -46,10 +46,16 @@ namespace UnityEngine
             get { return Engine.components.OfType<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera" && c.gameObject.activeInHierarchy); }
         }
 
+        // Half the view's width and height at one unit ahead.
+        Vector2 extent
+        {
+            get { float h = (float)Math.Tan(fieldOfView * Math.PI / 360); return new Vector2(h * Screen.width / Screen.height, h); }
+        }
+
         public Ray ViewportPointToRay(Vector3 position)
         {
-            float h = (float)Math.Tan(fieldOfView * Math.PI / 360), w = h * Screen.width / Screen.height;
-            return new Ray(transform.position, transform.rotation * new Vector3((position.x * 2 - 1) * w, (position.y * 2 - 1) * h, 1));
+            Vector2 e = extent;
+            return new Ray(transform.position, transform.rotation * new Vector3((position.x * 2 - 1) * e.x, (position.y * 2 - 1) * e.y, 1));
         }
 
         public Ray ScreenPointToRay(Vector3 position)
@@ -60,8 +66,8 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            float h = (float)Math.Tan(fieldOfView * Math.PI / 360), w = h * Screen.width / Screen.height;
-            return new Vector3((p.x / p.z / w + 1) / 2 * Screen.width, (p.y / p.z / h + 1) / 2 * Screen.height, p.z);
+            Vector2 e = extent;
+            return new Vector3((p.x / p.z / e.x + 1) / 2 * Screen.width, (p.y / p.z / e.y + 1) / 2 * Screen.height, p.z);
         }
     }
 

@@ -102,11 +102,10 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1;
 
         public void AddForce(Vector3 force, ForceMode mode)
         {
-            velocity += (mode == ForceMode.Impulse ? force : force * Time.deltaTime) / mass;
+            velocity += mode == ForceMode.Impulse ? force : force * Time.deltaTime;
         }
 
         public void AddRelativeForce(Vector3 force, ForceMode mode) { AddForce(transform.rotation * force, mode); }
