@@ -189,7 +189,8 @@ public class GameController : MonoBehaviour
 			return;
 		}
 
-		if(!isShowingEndScreen){
+		// The end screen still pauses, but nothing resumes behind it.
+		if(pause || !isShowingEndScreen){
 			for(int i = 0; i < this.allCreatedEnemies.Count; i ++)
 			{
 				this.allCreatedEnemies[i].isPaused = pause;
@@ -206,7 +207,8 @@ public class GameController : MonoBehaviour
 		blur.enabled = true;
 		isShowingEndScreen = true;
 		for(int i = 0; i < this.allCreatedEnemies.Count; i ++)
-			Destroy(this.allCreatedEnemies[i]);
+			Destroy(this.allCreatedEnemies[i].gameObject);
+		this.allCreatedEnemies.Clear();
 
 		GameObject[] obj = GameObject.FindGameObjectsWithTag("Bullet");
 

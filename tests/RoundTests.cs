@@ -391,6 +391,10 @@ public class RoundTests : GameTest
         Assert.True(game.perdedor.gameObject.activeSelf && !game.vencedor.gameObject.activeSelf && game.blur.enabled);
         Assert.False(game.interfaceJoystick[0].activeSelf || game.superAttackButton.activeSelf || game.specialAttackButton.activeSelf);
         Assert.Empty(Object.FindObjectsOfType<BaseEnemy>());
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));
+        Assert.Empty(game.allCreatedEnemies);
+        game.OnStartDragonMove();
+        Assert.False(game.currentDragon.anim.GetBool("iswalking"));
         Assert.Empty(GameObject.FindGameObjectsWithTag("Bullet"));
         Assert.False(Sound("dragon_fly").isPlaying);
         game.points = 20;
