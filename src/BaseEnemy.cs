@@ -210,7 +210,7 @@ public class BaseEnemy : MonoBehaviour
 		
 		if(m_isRoamWalking)
 		{
-			transform.eulerAngles = new Vector3(0, Vector3.Slerp(transform.eulerAngles, m_targetRotation, Time.deltaTime * 1f).y, 0);
+			transform.eulerAngles = new Vector3(0, Mathf.LerpAngle(transform.eulerAngles.y, m_targetRotation.y, Time.deltaTime * 1f), 0);
 
             rdby.MovePosition(transform.position + transform.forward * walkSpeed * Time.deltaTime);
 

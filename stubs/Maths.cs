@@ -47,20 +47,6 @@ namespace UnityEngine
             return m <= maxDistanceDelta || m == 0 ? target : current + d / m * maxDistanceDelta;
         }
 
-        // Turns the direction and blends the length.
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Math.Max(0, Math.Min(1, t));
-            float ma = a.magnitude, mb = b.magnitude;
-            Vector3 na = a.normalized, nb = b.normalized;
-            float dot = Math.Max(-1, Math.Min(1, Dot(na, nb)));
-            Vector3 side = (nb - na * dot).normalized;
-            if (ma < 1e-5f || mb < 1e-5f || side.magnitude == 0)
-                return a + (b - a) * t;
-            double angle = Math.Acos(dot) * t;
-            return (na * (float)Math.Cos(angle) + side * (float)Math.Sin(angle)) * (ma + (mb - ma) * t);
-        }
-
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
     }
 
@@ -151,6 +137,12 @@ namespace UnityEngine
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+        // Turns from a toward b the short way round, by the fraction t.
+        public static float LerpAngle(float a, float b, float t)
+        {
+            float delta = (((b - a) % 360) + 540) % 360 - 180;
+            return a + delta * Math.Max(0, Math.Min(1, t));
+        }
     }
 
     public struct Color

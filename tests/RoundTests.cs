@@ -297,6 +297,7 @@ public class RoundTests : GameTest
         GameController game = Round("primeirapessoa", "azul", "azul");
         game.respMonster = false;
         BaseEnemy orc = Spawn<BaseEnemy>(game, 3, new Vector3(0, 0, 200));
+        orc.walkSpeed = 0;
         Engine.Frame();
         Assert.Same(game.miraon, game.mira.sprite);
         game.OnStartNormalAttack();
