@@ -232,6 +232,7 @@ public static class Scenes
         enemy.bulletSpeed = 300;
         enemy.bulletDamage = 10;
         enemy.attackSound = "bite";
+        enemy.rangedAttackSound = "ranged_attack";
         enemy.deathSound = "enemy_die";
         enemy.takeDamageSound = "enemy_hurt";
         enemy.points = 10;

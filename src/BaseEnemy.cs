@@ -290,7 +290,7 @@ public class BaseEnemy : MonoBehaviour
     {
         if(!isPaused)
         {
-        	SoundManager.Play("ranged_attack");
+        	SoundManager.Play(rangedAttackSound);
 
 			GameObject bul = Instantiate(bullet, muzzle.position, Quaternion.identity);
 			bul.GetComponent<BulletController>().owner = "Enemy";
