@@ -134,6 +134,11 @@ public class MenuController : MonoBehaviour
         SoundManager.Play("button");
         dragonSpecs.nome = dragon;
        
+        // Only the element of the latest pick shows.
+        fogo.SetActive(false);
+        ar.SetActive(false);
+        terra.SetActive(false);
+        agua.SetActive(false);
         // An unrecognised name is still stored in nome but leaves the attack sprites as they were.
         switch (dragon)
         {
