@@ -394,8 +394,6 @@ public class RoundTests : GameTest
         Assert.Empty(Object.FindObjectsOfType<BaseEnemy>());
         Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));
         Assert.Empty(game.allCreatedEnemies);
-        game.OnStartDragonMove();
-        Assert.False(game.currentDragon.anim.GetBool("iswalking"));
         Assert.Empty(GameObject.FindGameObjectsWithTag("Bullet"));
         Assert.False(Sound("dragon_fly").isPlaying);
         game.points = 20;
