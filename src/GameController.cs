@@ -114,7 +114,7 @@ public class GameController : MonoBehaviour
 		if(!gameIsOver && !isPaused && this.allCreatedEnemies.Count < this.maxEnemies)
 		{
 			int idEnemy = UnityEngine.Random.Range(0, this.enemies.Length);
-			GameObject obj = Instantiate(this.enemies[idEnemy], Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject obj = Instantiate(this.enemies[idEnemy], Vector3.zero, Quaternion.identity);
 			// The parent is set before localPosition, so the spawn coordinates are relative to
 			// parentToCreate.
 			obj.transform.SetParent(this.parentToCreate);
@@ -376,7 +376,7 @@ public class GameController : MonoBehaviour
 
 		// A DragonSpecs object must exist in the scene. Its nome picks the dragon and its stage
 		// picks the terrain, each from "azul", "cinza", "vermelho" or "verde".
-		this.dragonSpec = FindObjectOfType<DragonSpecs>().GetComponent<DragonSpecs>();
+		this.dragonSpec = FindObjectOfType<DragonSpecs>();
 		// The attack buttons show the sprites the menu picked for this dragon and mode.
 		this.attack1.sprite = this.dragonSpec.attack1;
 		this.attack2.sprite = this.dragonSpec.attack2;
@@ -550,7 +550,7 @@ public class GameController : MonoBehaviour
 			// The bullet starts 30 units back along world z from the camera. The impulse then
 			// points from that spot to the hit point.
 			_pos.z = _pos.z - 30;
-			GameObject bullet = Instantiate (obj, _pos, Quaternion.identity) as GameObject;
+			GameObject bullet = Instantiate (obj, _pos, Quaternion.identity);
 			SoundManager.Play("fireball");
 			bullet.GetComponent<BulletController> ().owner = "Player";
 			bullet.GetComponent<BulletController> ().bulletDamage = damage;

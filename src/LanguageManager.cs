@@ -51,7 +51,7 @@ public class LanguageManager : MonoBehaviour
     void SetImagesLanguage()
     {
         //get all ImgLanguages in scene
-        ImgLanguages[] langImages = Resources.FindObjectsOfTypeAll<ImgLanguages>() as ImgLanguages[];
+        ImgLanguages[] langImages = Resources.FindObjectsOfTypeAll<ImgLanguages>();
         //set sprite by language
         for (int i=0; i<langImages.Length; i++)
         {
@@ -60,7 +60,7 @@ public class LanguageManager : MonoBehaviour
             langImages[i].GetComponent<Image>().sprite = Resources.Load<Sprite>(GetLangPrefix() + "/" + langImages[i].imgName);
         }
         //get all ButtonLanguage in scene
-        ButtonLanguage[] buttonLanguages = Resources.FindObjectsOfTypeAll<ButtonLanguage>() as ButtonLanguage[];
+        ButtonLanguage[] buttonLanguages = Resources.FindObjectsOfTypeAll<ButtonLanguage>();
         //set sprite by language
         for (int i =0; i<buttonLanguages.Length; i++)
         {
