@@ -286,12 +286,12 @@ public class DragonController : MonoBehaviour
     {
         SoundManager.Play("dragon_breath");
         StartCoroutine(SuperAttackEffect());
-        BaseEnemy[] ges = FindObjectsOfType<BaseEnemy>();
-        for (int i = 0; i < ges.Length; i++)
+        BaseEnemy[] enemies = FindObjectsOfType<BaseEnemy>();
+        for (int i = 0; i < enemies.Length; i++)
         {
             // 1000 damage is applied to every enemy in the scene, regardless of distance or pause
             // state.
-            ges[i].OnReceiveDamage(1000);
+            enemies[i].OnReceiveDamage(1000);
         }
     }
 
@@ -321,7 +321,6 @@ public class DragonController : MonoBehaviour
     {
         if (!isPaused && !isAttacking)
         {
-            Vector3 movement = (new Vector3(transform.position.x + dir.x, transform.position.y + dir.y, 0) - transform.position).normalized;
             // The input's y is applied on the world z axis; speed scales the raw input, so partial
             // stick gives slower movement.
             rigidbody.velocity = movimentSpeed * new Vector3(dir.x, 0, dir.y);
